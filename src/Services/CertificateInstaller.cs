@@ -68,7 +68,7 @@ public class CertificateInstaller
             );
 
             // Loads a single certificate file; no password or private-key import is involved.
-            X509Certificate2 cert =
+            using X509Certificate2 cert =
                 X509CertificateLoader
                     .LoadCertificateFromFile(
                         certificatePath
