@@ -29,12 +29,12 @@ class Program
             if (success)
             {
                 logger.Success("Proceso finalizado correctamente");
-                Environment.Exit(0);
+                Environment.Exit(ExitCodes.Success);
             }
             else
             {
                 logger.Error("Proceso finalizado con errores");
-                Environment.Exit(1);
+                Environment.Exit(ExitCodes.GeneralError);
             }
         }
         catch (Exception ex)
@@ -42,7 +42,7 @@ class Program
             // The logger can still be null here if the failure happened before or inside its
             // constructor.
             logger?.Exception(ex);
-            Environment.Exit(1);
+            Environment.Exit(ExitCodes.GeneralError);
         }
     }
 }

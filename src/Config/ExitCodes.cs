@@ -1,7 +1,7 @@
 namespace Instalador_Certificados.Config;
 
 /// <summary>
-/// Program passes literal 0 and 1 to Environment.Exit, and only those two values are ever returned.
+/// Program passes only Success and GeneralError to Environment.Exit.
 /// </summary>
 public static class ExitCodes
 {
