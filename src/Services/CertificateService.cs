@@ -41,9 +41,6 @@ public class CertificateService
                     "certificates.json"
                 );
 
-            string certificatePath =
-                certificateFolder;
-
             // The early returns below happen before SetTotal and Finish, so the progress file is
             // left with only START and never gets a FINISH line.
             if (!Directory.Exists(certificateFolder))
@@ -112,7 +109,7 @@ public class CertificateService
                 var result =
                     installer.Install(
                         cert,
-                        certificatePath
+                        certificateFolder
                     );
 
                 // Each outcome goes into exactly one counter, so installed + alreadyExists +
